@@ -110,6 +110,8 @@ public class de_hero : MonoBehaviour
 
     public LayerMask raymask;
 
+    public ud_pausemenu pausemenu;
+
 
 
     private float mouse_bai = 1f;
@@ -240,6 +242,32 @@ public class de_hero : MonoBehaviour
     {
 
         godde.nowtime += Time.deltaTime;
+
+        // The pause menu is run from here, its owner; a state of 10 or more has already resumed
+        // and saved, so it is closed again.
+        if (pausemenu != null)
+
+        {
+
+            if (godde.keyb == 1 && pausemenu.settingnowstate == 0)
+
+            {
+
+                pausemenu.openmenu(1);
+
+            }
+
+            pausemenu.run();
+
+            if (pausemenu.settingnowstate >= 10)
+
+            {
+
+                pausemenu.settingnowstate = 0;
+
+            }
+
+        }
 
     }
 

@@ -14,11 +14,21 @@ public class ds_title : MonoBehaviour {
 	public int nextlevel=1;
 	public ud_sound msc;
 	public bool hottokutoauto=false;
+	public ud_pausemenu pausemenu;
 	void Start () {
 		godde=GameObject.Find("god").GetComponent<ud_god>();
 		Cursor.lockState=CursorLockMode.None;
 		if(scoresuuji!=null){scoresuuji.suuji_all=godde.imascore;}
 		if(highsuuji!=null){highsuuji.suuji_all=godde.takaiscore;}
+	}
+	// The title settings are run from here, their owner; grd is held at 0 while they are open, so
+	// the key that closes them does not start the game (the waitforgo guard).
+	void Update () {
+		if(pausemenu==null){return;}
+		if(godde.keyb==1 && pausemenu.settingnowstate==0){pausemenu.openmenu(4);}
+		pausemenu.run();
+		if(pausemenu.settingnowstate>=10){pausemenu.settingnowstate=0;}
+		if(pausemenu.settingnowstate!=0){this.grd=0;}
 	}
 	void FixedUpdate () {
 		this.grd++;
