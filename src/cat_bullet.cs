@@ -167,10 +167,10 @@ public class cat_bullet : MonoBehaviour
 		if(bullettype == "hero_homing" ||
 			bullettype == "hero_homing_bomb")
         {
-			// Starting distance that any real candidate beats; nbaku stays 0 if none qualifies, so
-			// enemy 0 may be chosen even when skipped.
+			// Starting distance that any real candidate beats; nbaku stays -1 if none qualifies, and
+			// the homingaite target is kept.
 			float wariai = 100000.0f;
-			int nbaku = 0;
+			int nbaku = -1;
 			homing_jikan -= tdd;
 			// Homing only steers during the first second of flight.
 			if (grd < 1)
@@ -219,7 +219,7 @@ public class cat_bullet : MonoBehaviour
 								wariai = yosa;
 							}
 						}
-						if (co[nbaku] != null)
+						if (nbaku >= 0 && co[nbaku] != null)
 						{
 							aitepos = co[nbaku].transform;
 						}

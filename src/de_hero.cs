@@ -1059,6 +1059,8 @@ public class de_hero : MonoBehaviour
 
                 Vector3 dst = pos_tr[1].rotation.eulerAngles;
 
+                dst.x = 0f;
+
                 pos_tr[1].rotation = Quaternion.Euler(dst);
 
             }

@@ -52,7 +52,7 @@ public class ds_animaton : MonoBehaviour
 
     {
 
-        if (grd >= spd)
+        if (grd >= spd && grd % spd == 0)
 
         {
 

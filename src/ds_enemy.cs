@@ -214,6 +214,7 @@ public class ds_enemy :MonoBehaviour {
 			if(grd==1){anim[0].Play("walk");}
 			if(herokyori>=20){chaseon=true;}
 			if(herokyori<20){chaseon=false;}
+			accel.x=0;
 			if(wagamama<60){accel.x=1;}
 			if(wagamama<30){accel.x=-1;}
 			if(herokyori<20){movesct(100,0);}
@@ -292,10 +293,10 @@ public class ds_enemy :MonoBehaviour {
 			pos_tr[30].Rotate(0,0.3f,0);
 			if(this.life<=2500){pos_tr[30].Rotate(0,0.4f,0);}
 		if(grd%4==1){
-			// grd%4 cannot be both 1 and 3, so this inner block never runs.
-			if(grd%4==3 && this.life<=2500){
-				emit(7,31);emit(7,32);emit(7,33);emit(7,34);emit(7,35);emit(7,36);emit(7,37);emit(7,38);
-			}
+			emit(7,31);emit(7,32);emit(7,33);emit(7,34);emit(7,35);emit(7,36);emit(7,37);emit(7,38);
+		}
+		// Under 2500 life the ring also fires on the steps between, twice as often.
+		if(grd%4==3 && this.life<=2500){
 			emit(7,31);emit(7,32);emit(7,33);emit(7,34);emit(7,35);emit(7,36);emit(7,37);emit(7,38);
 		}
 		}

@@ -15,7 +15,7 @@ public class ds_hahen : MonoBehaviour {
 		vec=this.transform.localPosition.normalized;
 		spd_real=Random.Range(spd,spd*1.5f);
 		rgd=GetComponent<Rigidbody>();
-		rgd.AddForce(vec*spd);
+		rgd.AddForce(vec*spd_real);
 		// Lifetime is 100 to 150 percent of the set ticks.
 		life=Random.Range(life,(int)(life*1.5f));
 		ko=transform.GetChild(0);

@@ -884,8 +884,7 @@ public class ud_pausemenu : MonoBehaviour
             setgamen_tx[7].text = "DISABLE";
         }
 
-        // Back with confirm puts the cursor on row 2, key config. Back with cancel below puts it
-        // on row 3.
+        // Back with confirm or cancel puts the cursor on row 2, key config.
         if (godde.keyz == 1 && cursornum == 5)
         {
             settingnowstate = 4;
@@ -897,7 +896,7 @@ public class ud_pausemenu : MonoBehaviour
         if (godde.keyc == 1 && cursornum == 5 && setgrd > 0.1f)
         {
             settingnowstate = 4;
-            cursornum = 3;
+            cursornum = 2;
             setgamen3.SetActive(false);
             setgrd = 0f;
         }
