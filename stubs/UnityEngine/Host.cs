@@ -382,7 +382,7 @@ namespace UnityEngine
 				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (f.IsNotSerialized || (!engine && !f.IsPublic)) { continue; }
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || (!engine && !f.IsPublic)) { continue; }
 					f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}
 			}
