@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public const float PI = MathF.PI;
 		public const float Deg2Rad = MathF.PI / 180f;
-		public const float Rad2Deg = 180f / MathF.PI;
 
 		public static float Abs(float f) => MathF.Abs(f);
 		public static float Max(float a, float b) => a > b ? a : b;

@@ -113,9 +113,8 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1f;
-		/// <summary>A force applied over one physics step.</summary>
-		public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
+		/// <summary>A force applied over one physics step to a mass of 1.</summary>
+		public void AddForce(Vector3 force) { velocity += force * Time.fixedDeltaTime; }
 	}
 
 	/// <summary>Records the state played and its bools, and tells the host of each play.</summary>
