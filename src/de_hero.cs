@@ -351,8 +351,8 @@ public class de_hero : MonoBehaviour
 
 
 
-        // Demo mode ends after 20 seconds or on any fire input by jumping straight to the reload
-        // section.
+        // Demo mode ends after 20 seconds or on any fire input by jumping straight to section
+        // 9001, which returns to the title.
         if (godde.gametype == 1 && sct < 9000)
 
         {
@@ -990,8 +990,8 @@ public class de_hero : MonoBehaviour
 
 
 
-            // After one second the play scene reloads with life reset; stage 1 costs 10000 points,
-            // never going below zero.
+            // After one second the play scene reloads with life reset (the demo loads the title
+            // instead); stage 1 costs 10000 points, never going below zero.
             if (grd >= 60 * 1f)
 
             {
@@ -1018,7 +1018,7 @@ public class de_hero : MonoBehaviour
 
                 }
 
-                SceneManager.LoadScene("2_play");
+                SceneManager.LoadScene(godde.gametype == 1 ? "1_title" : "2_play");
 
             }
 

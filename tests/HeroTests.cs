@@ -262,7 +262,8 @@ public class HeroTests
 		Game.Run(2, "z");
 		Assert.Equal(9001, h.sct);
 		Game.Run(60);
-		Assert.Equal(2, Count("load 2_play"));
+		Assert.Equal((1, 1), (Count("load 2_play"), Count("load 1_title")));
+		Assert.Equal("1_title", Assert.Single(Host.Loaded));
 		Assert.Empty(Host.Errors);
 	}
 
@@ -276,6 +277,8 @@ public class HeroTests
 		h.godde.gametype = 1;
 		Game.Run(1);
 		Assert.Equal(9001, h.sct);
+		Game.Run(60);
+		Assert.Equal("1_title", Assert.Single(Host.Loaded));
 	}
 
 	[Fact]
