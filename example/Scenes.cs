@@ -1,6 +1,7 @@
 // The host's part of the scenes: what Unity's scene files would hold, built in code with the names,
 // tags, array sizes and prefabs the scripts expect. Art is blank placeholder sprites.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -390,7 +391,9 @@ public static class Scenes
 		wind.AddComponent<AudioSource>();
 		wind.AddComponent<audfadeout>();
 		GameObject prop = Obj("prop", new Vector3(-3, 0, 5));
-		prop.AddComponent<Animator>();
+		Animator clip = prop.AddComponent<Animator>();
+		clip.state = "open";
+		clip.clips["open"] = new List<(float, string, object)> { (0.5f, "setnowstate", "open"), (0.5f, "playsounds", "wind"), (0.9f, "gamenquake", 0.5f) };
 		prop.AddComponent<ud_animstate>();
 		Add<ud_autodestroy>("spark", new Vector3(0, 2, 6)).byou = 2f;
 	}

@@ -128,12 +128,10 @@ public class EffectTests
 		Play();
 		ud_animstate p = Game.Get<ud_animstate>("prop");
 		ud_camera c = Game.Get<ud_camera>("camera_control");
-		p.setnowstate("open");
-		p.playsounds("se3");
-		p.gamenquake(0.5f);
-		Assert.Equal("open", p.nowstate);
-		Assert.Contains("sound se3", Game.Said);
-		Game.Run(1);
+		Game.Run(35);
+		Assert.Equal(("open", 0f), (p.nowstate, c.shake));
+		Assert.Contains("sound wind", Game.Said);
+		Game.Run(25);
 		Assert.NotEqual(Vector3.zero, c.cam.localPosition);
 		Game.Run(30);
 		Assert.Equal((0f, Vector3.zero), (c.shake, c.cam.localPosition));

@@ -289,6 +289,7 @@ public class HeroTests
 		Game.Run(110, "z");
 		Assert.True(h.godde.imascore > 50);
 		Assert.DoesNotContain(Game.Said, s => s.StartsWith("sound voice"));
+		Calm();
 		Game.Run(95);
 		Assert.Equal(h.godde.imascore, h.godde.takaiscore);
 		Assert.InRange(Voice(), 0, 2);

@@ -1,7 +1,7 @@
 // A plain stand-in for the Unity engine, written for this project from the scripts' calls.
 // Host is the handle a host program uses to do Unity's part: register and load scenes, make
 // prefabs, and step frames. It runs Awake/OnEnable, Start, FixedUpdate, triggers, Update,
-// coroutines, OnGUI, OnPostRender, then destroys and scene loads, as Unity does.
+// coroutines, clip events, OnGUI, OnPostRender, then destroys and scene loads, as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -203,13 +203,19 @@ namespace UnityEngine
 			}
 			Call("Update");
 			foreach (Coroutine c in coroutines.ToArray()) { Resume(c); }
+			foreach (Animator a in Enabled<Animator>()) { a.Advance(); }
 			Call("OnGUI");
-			foreach (Camera cam in live.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<Camera>().Where(c => c.enabled).ToArray())
+			foreach (Camera cam in Enabled<Camera>())
 			{
 				foreach (MonoBehaviour mb in cam.gameObject.comps.OfType<MonoBehaviour>().Where(m => m.enabled && m.awoken)) { Send(mb, "OnPostRender"); }
 			}
 			EndOfFrame();
 			frame++;
+		}
+
+		static T[] Enabled<T>() where T : Behaviour
+		{
+			return live.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>().Where(c => c.enabled).ToArray();
 		}
 
 		internal static void Resume(Coroutine c)

@@ -117,21 +117,26 @@ namespace UnityEngine
 		public void AddForce(Vector3 force) { velocity += force * Time.fixedDeltaTime; }
 	}
 
-	/// <summary>Records the state played and its bools, and tells the host of each play.</summary>
+	/// <summary>Records the state played and its bools, and tells the host of each play. A state's
+	/// clip may hold events (time, method name, argument): as the state plays past an event's time,
+	/// that method is called on the object's scripts, as Unity's clip events do. The state set
+	/// before the first frame is the default one and plays from the start.</summary>
 	public class Animator : Behaviour
 	{
 		public string state = string.Empty;
 		public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		public readonly Dictionary<string, List<(float time, string method, object arg)>> clips = new Dictionary<string, List<(float, string, object)>>();
+		float statetime;
 
 		public void Play(string stateName)
 		{
 			if (state == stateName) { return; }
-			state = stateName;
-			Host.Tell("anim " + name + " " + stateName);
+			Play(stateName, 0, 0f);
 		}
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			state = stateName;
+			statetime = 0f;
 			Host.Tell("anim " + name + " " + stateName);
 		}
 		public void SetBool(string key, bool value)
@@ -140,6 +145,19 @@ namespace UnityEngine
 			bools[key] = value;
 		}
 		public bool GetBool(string key) { return bools.TryGetValue(key, out bool v) && v; }
+
+		/// <summary>Plays the state on by a frame's time, calling the events it passes.</summary>
+		internal void Advance()
+		{
+			float from = statetime;
+			statetime += Time.deltaTime;
+			if (!clips.TryGetValue(state, out List<(float time, string method, object arg)> events)) { return; }
+			foreach ((float time, string method, object arg) in events.Where(e => e.time >= from && e.time < statetime).ToArray())
+			{
+				Host.Tell("event " + name + " " + method + " " + arg);
+				foreach (MonoBehaviour mb in gameObject.comps.OfType<MonoBehaviour>().Where(m => m.awoken).ToArray()) { Host.Send(mb, method, arg); }
+			}
+		}
 	}
 
 	/// <summary>No sound is made: it plays until stopped, and tells the host.</summary>
