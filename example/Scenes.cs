@@ -458,6 +458,25 @@ public static class Scenes
 		wall.AddComponent<Collider2D>();
 		Obj("rock", new Vector3(-1.5f, -0.8f, 0), null, "terrain").AddComponent<Collider2D>().radius = 0.4f;
 
+		// The character bases: a ud_chara that runs itself falls, lands, walks to the edge of its
+		// play area and faces the hero; two overlapping ud_basic, run by their owner, are pushed
+		// apart and shoot on their gun timers.
+		GameObject ch = Obj("chara", new Vector3(-1, 2, 0));
+		ch.AddComponent<CharacterController>();
+		Obj("nakami", Vector3.zero, ch.transform);
+		ud_chara chara = ch.AddComponent<ud_chara>();
+		chara.auto_run = chara.fall_and_land = chara.grav_ity_on = chara.searchhero = true;
+		chara.selfmoving = Vector3.left;
+		chara.katudou_hanni1.x = -2f;
+		chara.muki = -1;
+		GameObject basicshot = Host.Prefab("basicshot", g => g.AddComponent<SpriteRenderer>());
+		for (int i = 0; i < 2; i++)
+		{
+			basic_owner b = Add<basic_owner>("basic" + i, new Vector3(1 + 0.4f * i, -2, 0));
+			b.chr = new jo_basic_member { kasanari_pushed = true, pos_t = new[] { b.transform }, pass_prefab = new[] { basicshot } };
+			b.guns = new[] { new jo_basic_guns { gunrate = 1f } };
+		}
+
 		GameObject turret = Obj("turret", new Vector3(0, -3, 0));
 		turret.transform.rotation = Quaternion.Euler(0, 120, 0);
 		for (int i = 0; i < 4; i++)

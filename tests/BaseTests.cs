@@ -5,14 +5,13 @@ using Xunit;
 
 public class BaseTests
 {
-	static T Build<T>(Vector3 at, Action<T> set, string child = null) where T : Component
+	static T Build<T>(Vector3 at, Action<T> set) where T : Component
 	{
 		T c = null;
 		Host.Build(() =>
 		{
 			GameObject g = new GameObject(typeof(T).Name);
 			g.transform.position = at;
-			if (child != null) { new GameObject(child).transform.parent = g.transform; }
 			set(c = g.AddComponent<T>());
 		});
 		return c;
@@ -26,20 +25,27 @@ public class BaseTests
 	public void CharaFallsLandsAndFacesTheNearestHero()
 	{
 		Game.Start("cat");
-		ud_chara c = Build<ud_chara>(new Vector3(0, 2, 0), k =>
-		{
-			k.gameObject.AddComponent<CharacterController>();
-			k.auto_run = k.fall_and_land = k.grav_ity_on = k.searchhero = true;
-			k.muki = -1;
-			k.selfmoving = Vector3.right;
-		}, "nakami");
-		Game.Run(60);
-		Near(new Vector3(1, 0, 0), c.transform.position);
+		ud_chara c = Game.Get<ud_chara>("chara");
+		Game.Run(90);
+		Assert.InRange(c.transform.position.x, -2.02f, -2f);
+		Assert.Equal(0f, c.transform.position.y);
 		Assert.True(c.aerial < 0 && c.aerialfloat < 0 && c.grav_now == 0);
 		Assert.InRange(c.pastaerial, 0.25f, 0.35f);
 		Assert.Equal(-60, c.side_atari);
 		Assert.Equal(-1f, c.nakami.localScale.x);
 		Assert.Equal(-1, c.nearesthero_docchi);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void TheOwnerRunsTwoBasesThatArePushedApartAndShoot()
+	{
+		Game.Start("cat");
+		Transform a = GameObject.Find("basic0").transform, b = GameObject.Find("basic1").transform;
+		Game.Run(90);
+		Assert.True(b.position.x - a.position.x > 1f);
+		Assert.Equal(4, Game.Said.Count(s => s == "spawn basicshot"));
+		Assert.Equal(2, Game.All<Transform>().Count(t => t.name == "basicshot(Clone)"));
 		Assert.Empty(Host.Errors);
 	}
 
