@@ -107,7 +107,7 @@ public static class Scenes
 		m.setgamen4 = Window("setgamen4", t, 6, out m.nowcursors_gamen4);
 		m.setgamen_num = new[] { Digits<numberss>("sevol", 3, false, t), Digits<numberss>("msvol", 3, false, t) };
 		m.setgamen_tx = new TextMesh[10];
-		for (int i = 0; i < 10; i++) { m.setgamen_tx[i] = Add<TextMesh>("label" + i, Vector3.zero, t); }
+		for (int i = 0; i < 10; i++) { m.setgamen_tx[i] = Add<TextMesh>("label" + i, Vector3.zero, (i < 8 ? m.setgamen3 : m.setgamen4).transform); }
 		m.aud = new[] { Obj("menu_ok", Vector3.zero, t).AddComponent<AudioSource>(), Obj("menu_click", Vector3.zero, t).AddComponent<AudioSource>() };
 		return m;
 	}
