@@ -364,8 +364,8 @@ public class ud_basic : MonoBehaviour
             return;
         }
 
-        // Ties keep the earlier hero, and null entries are skipped. nearesthero_docchi is -1 when
-        // the hero is exactly level in x.
+        // Ties keep the earlier hero, and null entries are skipped; with none left the last values
+        // stay. nearesthero_docchi is -1 when the hero is exactly level in x.
         if (chr.heroes.Length > 0)
         {
             float near_kyori = 999999f;
@@ -383,6 +383,7 @@ public class ud_basic : MonoBehaviour
                     }
                 }
             }
+            if (chr.heroes[chr.hero_nownearest] == null) { return; }
 
             chr.nearesthero_pos = chr.heroes[chr.hero_nownearest].transform.position;
             chr.nearesthero_dir = new Vector3(0, getYdir(transform.position, chr.heroes[chr.hero_nownearest].transform.position), getZdir(transform.position, chr.heroes[chr.hero_nownearest].transform.position));

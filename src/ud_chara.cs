@@ -321,8 +321,7 @@ public class ud_chara : MonoBehaviour {
     {
         if (searchhero == false)
             return;
-        // An empty array skips the search; if every entry is null, index 0 is still used and its
-        // transform access throws.
+        // An empty array, or one whose heroes are all destroyed, skips the search.
         if (heroes.Length > 0)
         {
             float lowestdist = 999999;
@@ -340,6 +339,8 @@ public class ud_chara : MonoBehaviour {
                     }
                 }
             }
+            if (heroes[hero_nownearest] == null)
+                return;
             nearesthero_pos = heroes[hero_nownearest].transform.position;
             nearesthero_dir = new Vector3(0, 0, getZdir(transform.position, heroes[hero_nownearest].transform.position));
             nearesthero_possa = heroes[hero_nownearest].transform.position;

@@ -35,6 +35,9 @@ public class BaseTests
 		Assert.Equal(-1f, c.nakami.localScale.x);
 		Assert.Equal(-1, c.nearesthero_docchi);
 		Assert.Empty(Host.Errors);
+		UnityEngine.Object.Destroy(GameObject.Find("hero"));
+		Game.Run(2);
+		Assert.DoesNotContain(Host.Errors, e => e.StartsWith("ud_chara"));
 	}
 
 	[Fact]
@@ -95,6 +98,9 @@ public class BaseTests
 		Assert.Equal(2, scroll.childCount);
 		Assert.All(scroll.Cast<Transform>(), t => Assert.Equal(4f, t.GetComponent<ud_basic>().chr.spd));
 		Assert.True(b.chr.gamennai && b.chr.nearesthero_docchi == -1);
+		UnityEngine.Object.Destroy(GameObject.Find("hero"));
+		Game.Run(1);
+		b.run();
 		Assert.Empty(Host.Errors);
 	}
 

@@ -303,7 +303,7 @@ namespace UnityEngine
 					foreach (Component c in o.comps) { c.destroyed = true; }
 					live.Remove(o);
 				}
-				if (g.transform.parent != null) { g.transform.parent.children.Remove(g.transform); }
+				if (g.tr.parent != null) { g.tr.parent.children.Remove(g.tr); }
 			}
 			else if (obj is Component c && !(c is Transform))
 			{
@@ -322,7 +322,7 @@ namespace UnityEngine
 			}
 			if (mode == LoadSceneMode.Single)
 			{
-				foreach (GameObject g in live.ToArray()) { if (!g.transform.root.gameObject.kept) { Kill(g); } }
+				foreach (GameObject g in live.ToArray()) { if (!g.tr.root.gameObject.kept) { Kill(g); } }
 				loaded.Clear();
 			}
 			loaded.Add(name);

@@ -55,15 +55,17 @@ namespace UnityEngine
 		[NonSerialized] internal string scene;
 		public string tag = "Untagged";
 		public int layer;
-		public Transform transform { get; }
+		[NonSerialized] internal readonly Transform tr;
+		// Like Unity, a destroyed object's transform can no longer be read.
+		public Transform transform { get { if (destroyed) { throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it."); } return tr; } }
 
 		public GameObject(string name = "GameObject") : this(name, Host.prefabdepth > 0) { }
 		internal GameObject(string name, bool asprefab)
 		{
 			this.name = name;
-			transform = new Transform();
-			transform.gameObject = this;
-			comps.Add(transform);
+			tr = new Transform();
+			tr.gameObject = this;
+			comps.Add(tr);
 			prefab = asprefab;
 			if (!prefab) { scene = Host.currentscene; Host.live.Add(this); }
 		}
@@ -109,6 +111,8 @@ namespace UnityEngine
 			return Host.live.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
 		}
 	}
+
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
 	public class Component : Object
 	{
