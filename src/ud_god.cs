@@ -633,8 +633,8 @@ public class ud_god : MonoBehaviour
 		mouseposition_percent.y = mouseposition.y / Screen.height;
 		
 		
-		// This equals three times the screen fraction: 0.5 gives 1.5.
-		mouseposition_percent_oneone = (mouseposition_percent / 2 + mouseposition_percent) * 2;
+		// From -1 at the left or bottom edge to 1 at the right or top.
+		mouseposition_percent_oneone = (mouseposition_percent - new Vector3(0.5f, 0.5f, 0)) * 2;
 		
 	}
 

@@ -230,6 +230,6 @@ public class GodTests
 		Assert.True(g.gamensize == new Vector3(1024, 576, 0));
 		Assert.True(g.mouseposition == new Vector3(512, 144, 0));
 		Assert.True(g.mouseposition_percent == new Vector3(0.5f, 0.25f, 0));
-		Assert.True(g.mouseposition_percent_oneone == new Vector3(1.5f, 0.75f, 0));
+		Assert.True(g.mouseposition_percent_oneone == new Vector3(0, -0.5f, 0));
 	}
 }
