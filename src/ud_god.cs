@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using System;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
@@ -455,8 +454,6 @@ public class ud_god : MonoBehaviour
 			}			
 		}
 
-		UnityEngine.Vector2 jk = new Vector2(X, Y);
-		
 		// Eight-way angle in degrees. Straight down is 270 while the down diagonals are negative.
 		// With no input the previous angle stays.
 		if(leverdir.x > 0)
@@ -640,17 +637,13 @@ public class ud_god : MonoBehaviour
 
 	private void getgamensiz()
 	{
-		UnityEngine.Vector3 kvv = new Vector3(640, 480, 0);
-
 		// Without a main camera the previous size is kept, 1280x720 at first.
 		if(Camera.main == null)
 		{
 			return;
 		}
 
-			kvv = new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, 0);
-
-		gamensize = kvv;
+		gamensize = new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, 0);
 	}
 
 	private void run()
@@ -883,7 +876,7 @@ public class ud_god : MonoBehaviour
 		
 		// An empty file keeps the data already in memory. File.OpenText throws when the file does
 		// not exist.
-		if (_data.ToString() != string.Empty)
+		if (_data != string.Empty)
 		{
 			myData = (UserData)DeserializeObject(_data);
 		}
@@ -1193,7 +1186,6 @@ public class ud_god : MonoBehaviour
 		XmlSerializer xs = new XmlSerializer(typeof(UserData)); 
 		XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, System.Text.Encoding.UTF8); 
 		xs.Serialize(xmlTextWriter, pObject); 
-		memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
 
 		XmlizedString = UTF8ByteArrayToString(memoryStream.ToArray());
 		return XmlizedString;
@@ -1204,7 +1196,6 @@ public class ud_god : MonoBehaviour
 	{
 		XmlSerializer xs = new XmlSerializer(typeof(UserData));
 		MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(pXmlizedString));
-		XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, System.Text.Encoding.UTF8); 
 		XmlReaderSettings readerSettings = new XmlReaderSettings();
 		// DTDs are rejected and no resolver is set, so the file cannot pull in external
 		// references.
@@ -1235,9 +1226,8 @@ public class ud_god : MonoBehaviour
 	 void LoadXML()
 	 {
 		  StreamReader r = File.OpenText(_FileLocation+ "\\"+ _FileName); 
-		  string _info = r.ReadToEnd();     
+		  _data = r.ReadToEnd();
 		  r.Close();
-		  _data=_info;
 		  Debug.Log("File Read");
 	 }
 }	
