@@ -181,7 +181,7 @@ public class de_hero : MonoBehaviour
 
             // Demo mode starts from one of pos_tr[20..22]; the int overload of Random.Range
             // excludes 23.
-            chrcon.transform.position = pos_tr[(int)Random.Range(20, 23)].position;
+            chrcon.transform.position = pos_tr[Random.Range(20, 23)].position;
 
             godde.firstlife = 200;
 
@@ -1469,7 +1469,7 @@ public class de_hero : MonoBehaviour
 
         // Ray through the screen centre; aim point defaults to 20 units ahead when nothing in
         // raymask is hit.
-        Ray ray = Camera.main.ScreenPointToRay(new Vector3((int)(Camera.main.pixelWidth / 2), (int)(Camera.main.pixelHeight / 2), 1f));
+        Ray ray = Camera.main.ScreenPointToRay(new Vector3(Camera.main.pixelWidth / 2, Camera.main.pixelHeight / 2, 1f));
 
 
 

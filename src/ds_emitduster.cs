@@ -56,7 +56,7 @@ public class ds_emitduster : MonoBehaviour
             // required.
             ko.localPosition = hr.randomvec3(randomichi);
 
-            ko.rotation = Quaternion.Euler(Random.Range(0f, 180f), (int)(Random.Range(0, 360)), 0f);
+            ko.rotation = Quaternion.Euler(Random.Range(0f, 180f), Random.Range(0, 360), 0f);
 
 
 

@@ -24,7 +24,7 @@ public class ds_itemmanager : MonoBehaviour {
 		if(trs==null){return;}
 		item_dusts_koes2 d=new item_dusts_koes2();
 		d.pos=trs.position;
-		d.gam=Instantiate(prefab_eff[0],trs.position,trs.rotation) as GameObject;
+		d.gam=Instantiate(prefab_eff[0],trs.position,trs.rotation);
 		d.charatype=typo;
 		d.sprren=d.gam.GetComponent<SpriteRenderer>();
 		d.direction=trs.rotation.eulerAngles.y;

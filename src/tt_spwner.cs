@@ -64,7 +64,7 @@ public class tt_spwner : MonoBehaviour {
 				posp=anotherpos.position;
 				rolp=anotherpos.rotation;
 			}
-			GameObject go=(GameObject)Instantiate(prefab_spwn[bangou],posp,rolp);
+			GameObject go=Instantiate(prefab_spwn[bangou],posp,rolp);
 			if(setko!=null){
 				go.transform.parent=setko;
 			}
