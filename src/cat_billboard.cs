@@ -37,7 +37,6 @@ public class cat_billboard : MonoBehaviour
 		{
 			if(baku.y > 0 && baku.y < 180) 
 			{
-				float min = 0.7f;
 				// Scales from 0.5 at y 0 or 180 to 1 at y 90; for example y 45 gives 0.75.
 				scl = 1 - (0.5f - (Mathf.Abs(baku.y - 90) / 180));
 				transform.localScale = new Vector3(scl, scl, scl);

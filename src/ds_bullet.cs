@@ -162,7 +162,7 @@ public class ds_bullet : MonoBehaviour
 
 
 
-            Vector3 vunit = imapos - eepos; ;
+            Vector3 vunit = imapos - eepos;
 
 
 

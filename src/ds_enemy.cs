@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using System.Collections.Generic;
 using UnityEngine.UI;
 
 public class ds_enemy :MonoBehaviour {
@@ -35,8 +34,6 @@ public class ds_enemy :MonoBehaviour {
 	private int wagamama_grd=0;
 
 	private bool boss_shootok=false;
-
-	private static Dictionary<string, int> d;
 
 
 
@@ -80,17 +77,16 @@ public class ds_enemy :MonoBehaviour {
 		chakutied=false;
 		if(chrcon!=null){chrcon.Move(velo*this.tdd);
 		// Landing sets chakutied and stops downward speed from building up while grounded.
-		if(((int)chrcon.collisionFlags & (int)CollisionFlags.Below)!=0){
+		if((chrcon.collisionFlags & CollisionFlags.Below)!=0){
 			this.chakutied=true;
 			if(this.grav_now<0){this.grav_now=0;}
 		}
 		}
 		this.nowpos=this.transform.position;
-		Vector3 noworg=transform.position;
-		Vector3 at=noworg-this.hr.pos_tr[4].position;
+		Vector3 at=this.nowpos-this.hr.pos_tr[4].position;
 		at.y=0;
 		this.pos_tr[5].rotation=Quaternion.LookRotation(at);
-		at=this.hr.pos_tr[4].position-noworg;
+		at=this.hr.pos_tr[4].position-this.nowpos;
 		this.pos_tr[10].rotation=Quaternion.LookRotation(at);
 		// The boss is not destroyed here; it enters section 9000 once, and the sct<9000 check
 		// keeps repeated hits from restarting that sequence.

@@ -14,7 +14,6 @@ public class ds_suuji : MonoBehaviour {
 		if(korescore==true){su=Mathf.Clamp(su,0,9999990);}
 		// Seven digits are filled, so sprren may hold at most seven renderers.
 		int[] suu=new int[7];
-		int posu=1;
 		suu[0]=su%10;suu[1]=su%100/10;suu[2]=su%1000/100;suu[3]=su%10000/1000;
 		suu[4]=su%100000/10000;su/=100000;suu[5]=su%10;suu[6]=su%100/10;
 		for(int i=sprren.Length-1;i>=0;i--){sprren[i].enabled=true;}

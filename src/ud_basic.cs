@@ -846,8 +846,8 @@ public class ud_basic : MonoBehaviour
     //デフォルトは自機本体から360になってて、ガン用GOにリプレイスが現状なので2025現在オブジェクトをつくってそっちを使う動作は一部の機体のみで使われている
     public void shoottama(GameObject obje, float zrot, Vector3 trf)
     {
-        var auNNa = Quaternion.Euler(0.0f, 0.0f, zrot);
-        GameObject myobj = Instantiate(obje, trf, auNNa);
+        var kaiten = Quaternion.Euler(0.0f, 0.0f, zrot);
+        Instantiate(obje, trf, kaiten);
     }
 
     public void shoottama_trans(GameObject obje, Transform trf, float deadbyou = -1)

@@ -343,7 +343,6 @@ public class ud_chara : MonoBehaviour {
                 return;
             nearesthero_pos = heroes[hero_nownearest].transform.position;
             nearesthero_dir = new Vector3(0, 0, getZdir(transform.position, heroes[hero_nownearest].transform.position));
-            nearesthero_possa = heroes[hero_nownearest].transform.position;
             nearesthero_possa = heroes[hero_nownearest].transform.position - transform.position;
             nearesthero_kyori_sq = nearesthero_possa.sqrMagnitude;
             // nearesthero_docchi is -1 when the hero is directly above or below, while
@@ -517,7 +516,7 @@ public class ud_chara : MonoBehaviour {
     }
     public void shoottama_trans(GameObject obje, Transform trf, float deadbyou = -1)
     {
-        GameObject hh = Instantiate(obje, trf.position, trf.rotation) as GameObject;
+        GameObject hh = Instantiate(obje, trf.position, trf.rotation);
         if (deadbyou > 0)
         {
             // A non-positive lifetime leaves the spawned object alive indefinitely.
