@@ -377,60 +377,60 @@ public class ud_god : MonoBehaviour
 
 		//=========光弾発射=========
 
-		int yyy = 0;
+		int keyslot = 0;
 
 		// In demo play keyz and keyx come from autoplay, so only the other three buttons are read
 		// here. keyznum and keyzstr need at least five entries.
 		if(gametype != 5)
 		{
-			yyy= 0;
-			if(Input.GetButton("Fire" + myData._iUser.keyznum[yyy].ToString()) || Input.GetKey(myData._iUser.keyzstr[yyy]))
+			keyslot= 0;
+			if(Input.GetButton("Fire" + myData._iUser.keyznum[keyslot].ToString()) || Input.GetKey(myData._iUser.keyzstr[keyslot]))
 			{
 				keyz++;
 			}
-			if(!Input.GetButton("Fire" + myData._iUser.keyznum[yyy].ToString()) && !Input.GetKey(myData._iUser.keyzstr[yyy]))
+			if(!Input.GetButton("Fire" + myData._iUser.keyznum[keyslot].ToString()) && !Input.GetKey(myData._iUser.keyzstr[keyslot]))
 			{
 				keyz = 0;
 			}
 
-			yyy= 1;
-			if(Input.GetButton("Fire" + myData._iUser.keyznum[yyy].ToString()) || Input.GetKey(myData._iUser.keyzstr[yyy]))
+			keyslot= 1;
+			if(Input.GetButton("Fire" + myData._iUser.keyznum[keyslot].ToString()) || Input.GetKey(myData._iUser.keyzstr[keyslot]))
 			{
 				keyx++;
 			}
-			if(!Input.GetButton("Fire" + myData._iUser.keyznum[yyy].ToString()) && !Input.GetKey(myData._iUser.keyzstr[yyy]))
+			if(!Input.GetButton("Fire" + myData._iUser.keyznum[keyslot].ToString()) && !Input.GetKey(myData._iUser.keyzstr[keyslot]))
 			{
 				keyx = 0;
 			}
 
 		}
 
-			yyy= 2;
-			if(Input.GetButton("Fire" + myData._iUser.keyznum[yyy].ToString()) || Input.GetKey(myData._iUser.keyzstr[yyy]))
+			keyslot= 2;
+			if(Input.GetButton("Fire" + myData._iUser.keyznum[keyslot].ToString()) || Input.GetKey(myData._iUser.keyzstr[keyslot]))
 			{
 				keyc++;
 			}
-			if(!Input.GetButton("Fire" + myData._iUser.keyznum[yyy].ToString()) && !Input.GetKey(myData._iUser.keyzstr[yyy]))
+			if(!Input.GetButton("Fire" + myData._iUser.keyznum[keyslot].ToString()) && !Input.GetKey(myData._iUser.keyzstr[keyslot]))
 			{
 				keyc = 0;
 			}
 
-			yyy= 3;
-			if(Input.GetButton("Fire" + myData._iUser.keyznum[yyy].ToString()) || Input.GetKey(myData._iUser.keyzstr[yyy]))
+			keyslot= 3;
+			if(Input.GetButton("Fire" + myData._iUser.keyznum[keyslot].ToString()) || Input.GetKey(myData._iUser.keyzstr[keyslot]))
 			{
 				keyv++;
 			}
-			if(!Input.GetButton("Fire" + myData._iUser.keyznum[yyy].ToString()) && !Input.GetKey(myData._iUser.keyzstr[yyy]))
+			if(!Input.GetButton("Fire" + myData._iUser.keyznum[keyslot].ToString()) && !Input.GetKey(myData._iUser.keyzstr[keyslot]))
 			{
 				keyv = 0;
 			}
 
-			yyy= 4;
-			if(Input.GetButton("Fire" + myData._iUser.keyznum[yyy].ToString()) || Input.GetKey(myData._iUser.keyzstr[yyy]))
+			keyslot= 4;
+			if(Input.GetButton("Fire" + myData._iUser.keyznum[keyslot].ToString()) || Input.GetKey(myData._iUser.keyzstr[keyslot]))
 			{
 				keyb++;
 			}
-			if(!Input.GetButton("Fire" + myData._iUser.keyznum[yyy].ToString()) && !Input.GetKey(myData._iUser.keyzstr[yyy]))
+			if(!Input.GetButton("Fire" + myData._iUser.keyznum[keyslot].ToString()) && !Input.GetKey(myData._iUser.keyzstr[keyslot]))
 			{
 				keyb = 0;
 			}
@@ -682,49 +682,49 @@ public class ud_god : MonoBehaviour
 	private void kasanari_yoke()
 	{
 		UnityEngine.Object[] dd = FindObjectsOfType(typeof(ud_chara));
-		ud_chara[] kkv = dd as ud_chara[];
+		ud_chara[] charas = dd as ud_chara[];
 
 		nowtekicnt = 0;
 		
-		for(int i = 0; i < kkv.Length;i++)
+		for(int i = 0; i < charas.Length;i++)
 		{
-			if(kkv[i].kasanari_pushed == false)
+			if(charas[i].kasanari_pushed == false)
 			{
 				continue;
 			}
 
 			nowtekicnt++;
-			kkv[i].kasanari_pushvec = Vector3.zero;
+			charas[i].kasanari_pushvec = Vector3.zero;
 		}
 
-		for(int i = 0; i < kkv.Length;i++)
+		for(int i = 0; i < charas.Length;i++)
 		{
-			if(kkv[i].kasanari_pushed == false)
+			if(charas[i].kasanari_pushed == false)
 			{
 				continue;
 			}
 
-			for(int j = kkv.Length - 1;j > 1;j--)
+			for(int j = charas.Length - 1;j > 1;j--)
 			{
 				if(i == j)
 				{
 					continue;
 				}
 
-				if(kkv[j].kasanari_pushed == false)
+				if(charas[j].kasanari_pushed == false)
 				{
 					continue;
 				}
 				
-				UnityEngine.Vector3 dd_vec = kkv[j].transform.position - kkv[i].transform.position;
+				UnityEngine.Vector3 dd_vec = charas[j].transform.position - charas[i].transform.position;
 				
 				float kk_float = dd_vec.magnitude;
 				
-				float ff_float = kkv[i].kasanari_length + kkv[j].kasanari_length;
+				float ff_float = charas[i].kasanari_length + charas[j].kasanari_length;
 				
-				if(kk_float < ff_float && kkv[j].kasanari_strengs <= kkv[i].kasanari_strengs)
+				if(kk_float < ff_float && charas[j].kasanari_strengs <= charas[i].kasanari_strengs)
 				{
-					kkv[j].kasanari_pushvec += dd_vec.normalized * 12;
+					charas[j].kasanari_pushvec += dd_vec.normalized * 12;
 				}
 			}
 		}
@@ -732,34 +732,34 @@ public class ud_god : MonoBehaviour
 
 	/// <summary>
 	/// Extend counter: extendmade counts down to the next extra life. Example: extendmade 300000,
-	/// sco 350000 gives kvv -50000, so the next threshold becomes 500000 - 50000 = 450000. At most
+	/// sco 350000 gives nokori -50000, so the next threshold becomes 500000 - 50000 = 450000. At most
 	/// one life per call, however large sco is. Returns true only when a life was actually granted.
 	/// </summary>
 	public bool getscore(long sco)
 	{
-		bool rvv = false;
+		bool fueta = false;
 
 		now_score += sco;
 
-		long kvv = extendmade - sco;
+		long nokori = extendmade - sco;
 
 		extendmade -= sco;
 
-		if(kvv <= 0)
+		if(nokori <= 0)
 		{
 			// Lives are capped at 5; at the cap the threshold still rolls over, so that extend is
 			// lost.
 			if(zanki < 5)
 			{
-				rvv = true;
+				fueta = true;
 				zanki++;
 			}
 
 			extendmade = nextextend_second;
-			extendmade += kvv;	//昔仕様
+			extendmade += nokori;	//昔仕様
 		}
 
-		return rvv;
+		return fueta;
 	}
 
 	public void highscore_hannei()
@@ -777,13 +777,13 @@ public class ud_god : MonoBehaviour
 	private void kasanari_yoke2()
 	{
 		UnityEngine.Object[] dd = FindObjectsOfType(typeof(ud_basic));
-		ud_basic[] kkv = dd as ud_basic[];
+		ud_basic[] charas = dd as ud_basic[];
 
 		nowtekicnt = 0;
 		
-		for(int i = 0; i < kkv.Length;i++)
+		for(int i = 0; i < charas.Length;i++)
 		{
-			if(kkv[i].chr.kasanari_pushed == false)
+			if(charas[i].chr.kasanari_pushed == false)
 			{
 				continue;
 			}
@@ -791,49 +791,49 @@ public class ud_god : MonoBehaviour
 			nowtekicnt++;
 		}
 
-		for(int i = 0; i < kkv.Length;i++)
+		for(int i = 0; i < charas.Length;i++)
 		{
-			if(kkv[i].chr.kasanari_pushed == false)
+			if(charas[i].chr.kasanari_pushed == false)
 			{
 				continue;
 			}
 
-			for(int j = 0;j < kkv.Length;j++)
+			for(int j = 0;j < charas.Length;j++)
 			{
 				if(i == j)
 				{
 					continue;
 				}
 
-				if(kkv[j].chr.kasanari_pushed == false)
+				if(charas[j].chr.kasanari_pushed == false)
 				{
 					continue;
 				}
 
-				if(kkv[i].chr.sct > 5000)
+				if(charas[i].chr.sct > 5000)
 				{
 					continue;
 				}
 
-				if(kkv[j].chr.sct > 5000)
+				if(charas[j].chr.sct > 5000)
 				{
 					continue;
 				}
 
-				UnityEngine.Vector3 dd_vec = kkv[j].transform.position - kkv[i].transform.position;
+				UnityEngine.Vector3 dd_vec = charas[j].transform.position - charas[i].transform.position;
 				
 				float kk_float = dd_vec.magnitude;
 				
-				float ff_float = kkv[i].chr.kasanari_length + kkv[j].chr.kasanari_length;
+				float ff_float = charas[i].chr.kasanari_length + charas[j].chr.kasanari_length;
 
 				// Overlap is tested on full 3D distance, but the push is horizontal only.
 				dd_vec.y = 0;
 
-				if(kk_float < ff_float && kkv[j].chr.kasanari_strengs <= kkv[i].chr.kasanari_strengs)
+				if(kk_float < ff_float && charas[j].chr.kasanari_strengs <= charas[i].chr.kasanari_strengs)
 				{
 					// Assigned, not added, so the last overlapping neighbour decides the push; the
 					// push grows with distance, three times the offset.
-					kkv[j].chr.kasanari_pushvec = dd_vec * 3;
+					charas[j].chr.kasanari_pushvec = dd_vec * 3;
 				}
 			}
 		}
@@ -1005,9 +1005,9 @@ public class ud_god : MonoBehaviour
 	public int pushranking()
 	{
 		
-		int kaaa = 20;
+		int juni = 20;
 
-		string yyy = System.DateTime.Now.Year.ToString() + "/" +
+		string nichiji = System.DateTime.Now.Year.ToString() + "/" +
 					System.DateTime.Now.Month.ToString() + "/" +
 					System.DateTime.Now.Day.ToString() + "/" + 
 					System.DateTime.Now.Hour.ToString() + ":" + 
@@ -1035,7 +1035,7 @@ public class ud_god : MonoBehaviour
 		{
 			if(myData._iUser.rankscore[i] < record_score)
 			{
-				kaaa = i;
+				juni = i;
 				break;
 			}
 		}
@@ -1046,7 +1046,7 @@ public class ud_god : MonoBehaviour
 		// have the same length.
 		for(int i = myData._iUser.rankscore.Length-1;i > 0;i--)
 		{
-			if(i <= kaaa)
+			if(i <= juni)
 			{
 				continue;
 			}
@@ -1058,14 +1058,14 @@ public class ud_god : MonoBehaviour
 			myData._iUser.ranknichiji[i] = myData._iUser.ranknichiji[i-1];
 		}
 		
-		if(kaaa < myData._iUser.rankscore.Length)
+		if(juni < myData._iUser.rankscore.Length)
 		{
 		
-			myData._iUser.rankscore[kaaa] = record_score;
-			myData._iUser.ranktype[kaaa] = jikitype;
-			myData._iUser.rankname[kaaa] = "NON";
-			myData._iUser.rankstage[kaaa] = stg_x;
-			myData._iUser.ranknichiji[kaaa] = yyy;
+			myData._iUser.rankscore[juni] = record_score;
+			myData._iUser.ranktype[juni] = jikitype;
+			myData._iUser.rankname[juni] = "NON";
+			myData._iUser.rankstage[juni] = stg_x;
+			myData._iUser.ranknichiji[juni] = nichiji;
 		}
 
 		}
@@ -1079,7 +1079,7 @@ public class ud_god : MonoBehaviour
 		{
 			if(myData._iUser.rankscore_easy[i] < record_score)
 			{
-				kaaa = i;
+				juni = i;
 				break;
 			}
 		}
@@ -1088,7 +1088,7 @@ public class ud_god : MonoBehaviour
 		
 		for(int i = myData._iUser.rankname_easy.Length-1;i > 0;i--)
 		{
-			if(i <= kaaa)
+			if(i <= juni)
 			{
 				continue;
 			}
@@ -1101,13 +1101,13 @@ public class ud_god : MonoBehaviour
 		}
 
 		
-		if(kaaa < myData._iUser.rankscore_easy.Length)
+		if(juni < myData._iUser.rankscore_easy.Length)
 		{
-			myData._iUser.rankscore_easy[kaaa] = record_score;
-			myData._iUser.ranktype_easy[kaaa] = jikitype;
-			myData._iUser.rankname_easy[kaaa] = "NON";
-			myData._iUser.rankstage_easy[kaaa] = stg_x;
-			myData._iUser.ranknichiji_easy[kaaa] = yyy;
+			myData._iUser.rankscore_easy[juni] = record_score;
+			myData._iUser.ranktype_easy[juni] = jikitype;
+			myData._iUser.rankname_easy[juni] = "NON";
+			myData._iUser.rankstage_easy[juni] = stg_x;
+			myData._iUser.ranknichiji_easy[juni] = nichiji;
 		}
 
 		}
@@ -1122,7 +1122,7 @@ public class ud_god : MonoBehaviour
 		{
 			if(myData._iUser.rankscore_death[i] < record_score)
 			{
-				kaaa = i;
+				juni = i;
 				break;
 			}
 		}
@@ -1131,7 +1131,7 @@ public class ud_god : MonoBehaviour
 		
 		for(int i = myData._iUser.rankscore_death.Length-1;i > 0;i--)
 		{
-			if(i <= kaaa)
+			if(i <= juni)
 			{
 				continue;
 			}
@@ -1144,18 +1144,18 @@ public class ud_god : MonoBehaviour
 		}
 
 		
-		if(kaaa < myData._iUser.rankscore_death.Length)
+		if(juni < myData._iUser.rankscore_death.Length)
 		{
-			myData._iUser.rankscore_death[kaaa] = record_score;
-			myData._iUser.ranktype_death[kaaa] = jikitype;
-			myData._iUser.rankname_death[kaaa] = "NON";
-			myData._iUser.rankstage_death[kaaa] = stg_x;
-			myData._iUser.ranknichiji_death[kaaa] = yyy;
+			myData._iUser.rankscore_death[juni] = record_score;
+			myData._iUser.ranktype_death[juni] = jikitype;
+			myData._iUser.rankname_death[juni] = "NON";
+			myData._iUser.rankstage_death[juni] = stg_x;
+			myData._iUser.ranknichiji_death[juni] = nichiji;
 		}
 
 		}
 
-		return kaaa;
+		return juni;
 	}
 
 	//=========save==============
