@@ -169,7 +169,7 @@ public class cat_bullet : MonoBehaviour
         {
 			// Starting distance that any real candidate beats; nbaku stays -1 if none qualifies, and
 			// the homingaite target is kept.
-			float wariai = 100000.0f;
+			float near_kyori = 100000.0f;
 			int nbaku = -1;
 			homing_jikan -= tdd;
 			// Homing only steers during the first second of flight.
@@ -212,11 +212,11 @@ public class cat_bullet : MonoBehaviour
 							{
 								continue;
 							}
-							float yosa = (bikise - transform.position).sqrMagnitude;
-							if (wariai > yosa)
+							float kyoriwa = (bikise - transform.position).sqrMagnitude;
+							if (near_kyori > kyoriwa)
 							{
 								nbaku = i;
-								wariai = yosa;
+								near_kyori = kyoriwa;
 							}
 						}
 						if (nbaku >= 0 && co[nbaku] != null)

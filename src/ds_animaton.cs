@@ -94,9 +94,9 @@ public class ds_animaton : MonoBehaviour
 
         // Clamping holds the last frame when neither looping nor destroying; an empty spr throws
         // here.
-        int uwaa = Mathf.Clamp(anidx, 0, spr.Length - 1);
+        int koma = Mathf.Clamp(anidx, 0, spr.Length - 1);
 
-        sprren.sprite = spr[uwaa];
+        sprren.sprite = spr[koma];
 
 
 

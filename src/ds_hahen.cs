@@ -38,10 +38,10 @@ public class ds_hahen : MonoBehaviour {
 		Vector3 at=you-me;
 		Vector2 wat=new Vector2(at.x,at.y);
 		Vector2 tmp=new Vector2(1,0);
-		float rad=Vector2.Angle(wat,tmp);
+		float kakudo=Vector2.Angle(wat,tmp);
 		if(Vector3.Cross(wat,tmp).z>0){
-			rad=360f-rad;
+			kakudo=360f-kakudo;
 		}
-		return rad;
+		return kakudo;
 	}
 }

@@ -41,7 +41,7 @@ public class ds_itemmanager : MonoBehaviour {
 	}
 
 	void runeff(int i){
-		int sette=dusts[i].charatype;
+		int typo=dusts[i].charatype;
 		Vector3 velo=Vector3.zero;
 		Vector3 finalpos=dusts[i].pos;
 		// The yaw in degrees is turned into an XZ heading, so effects move along the spawn's
@@ -51,11 +51,11 @@ public class ds_itemmanager : MonoBehaviour {
 		velo*=dusts[i].spd;
 		dusts[i].life-=this.tdd;
 		dusts[i].sprgrd-=tdd;if(dusts[i].sprgrd<0){
-			dusts[i].sprflame++;dusts[i].sprgrd=this.sette[sette].animspd;
+			dusts[i].sprflame++;dusts[i].sprgrd=this.sette[typo].animspd;
 			// The frame index is clamped, so animation holds on the last sprite instead of
 			// overrunning.
-			int ffl=Mathf.Min(dusts[i].sprflame,this.sette[sette].sprs.Length-1);
-			dusts[i].sprren.sprite=this.sette[sette].sprs[ffl];
+			int koma=Mathf.Min(dusts[i].sprflame,this.sette[typo].sprs.Length-1);
+			dusts[i].sprren.sprite=this.sette[typo].sprs[koma];
 		}
 		// When its life runs out the effect is flagged dead in this same tick.
 		if(dusts[i].life<0){dusts[i].sct=5000;}

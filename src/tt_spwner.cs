@@ -45,16 +45,16 @@ public class tt_spwner : MonoBehaviour {
 			spawnhanni+=kamesa;
 			spawnshita+=kamesa;
 		}
-		bool wwp=false;
+		bool hanninai=false;
 		if(pos.x>spawnshita.x && pos.x<spawnhanni.x){
 			if(pos.y>spawnshita.y && pos.y<spawnhanni.y){
 				// Only a negative z counts, so a spawner at or behind z 0 never fires on its own.
 				if(pos.z<0){
-					wwp=true;
+					hanninai=true;
 				}
 			}
 		}
-		return wwp;
+		return hanninai;
 	}
 	public void spawner(int bangou=0){
 		if(!spawned){

@@ -651,9 +651,9 @@ public class ud_basic : MonoBehaviour
         var hantei = false;
 
         var dirz2pos = getZdir(chr.pos_t[posnum].position, pos);
-        var mmm = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.z, dirz2pos, lookspd);
-        chr.pos_t[posnum].rotation = Quaternion.Euler(0, 0, mmm);
-        if (Mathf.Abs(Mathf.DeltaAngle(dirz2pos, mmm)) < 1)//あくまで方向を向くわけではないので。(両方向に向くのでそれをしないようにしないと。）そこまで単純化してないので。
+        var kakudo = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.z, dirz2pos, lookspd);
+        chr.pos_t[posnum].rotation = Quaternion.Euler(0, 0, kakudo);
+        if (Mathf.Abs(Mathf.DeltaAngle(dirz2pos, kakudo)) < 1)//あくまで方向を向くわけではないので。(両方向に向くのでそれをしないようにしないと。）そこまで単純化してないので。
         {
             hantei = true;
         }
@@ -666,9 +666,9 @@ public class ud_basic : MonoBehaviour
         var hantei = false;
 
         var dirz2hero = getYdirhero_frompos(chr.pos_t[posnum].position).y;
-        var mmm = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.y, dirz2hero, lookspd);
-        chr.pos_t[posnum].rotation = Quaternion.Euler(0, mmm, 0);
-        if (Mathf.Abs(Mathf.DeltaAngle(dirz2hero, mmm)) < 1)//あくまで方向を向くわけではないので。(両方向に向くのでそれをしないようにしないと。）そこまで単純化してないので。
+        var kakudo = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.y, dirz2hero, lookspd);
+        chr.pos_t[posnum].rotation = Quaternion.Euler(0, kakudo, 0);
+        if (Mathf.Abs(Mathf.DeltaAngle(dirz2hero, kakudo)) < 1)//あくまで方向を向くわけではないので。(両方向に向くのでそれをしないようにしないと。）そこまで単純化してないので。
         {
             hantei = true;
         }
@@ -681,9 +681,9 @@ public class ud_basic : MonoBehaviour
         var hantei = false;
 
         var dirz2hero = getYdir(chr.pos_t[posnum].position, pos);
-        var mmm = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.y, dirz2hero, lookspd);
-        chr.pos_t[posnum].rotation = Quaternion.Euler(0, mmm, 0);
-        if (Mathf.Abs(Mathf.DeltaAngle(dirz2hero, mmm)) < 1)//あくまで方向を向くわけではないので。(両方向に向くのでそれをしないようにしないと。）そこまで単純化してないので。
+        var kakudo = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.y, dirz2hero, lookspd);
+        chr.pos_t[posnum].rotation = Quaternion.Euler(0, kakudo, 0);
+        if (Mathf.Abs(Mathf.DeltaAngle(dirz2hero, kakudo)) < 1)//あくまで方向を向くわけではないので。(両方向に向くのでそれをしないようにしないと。）そこまで単純化してないので。
         {
             hantei = true;
         }
@@ -701,26 +701,26 @@ public class ud_basic : MonoBehaviour
 
         var hantei = false;
         var dirz2hero = destina;//pos2hero内にある前後左右はそのまま向く。
-        var mmm = 0f;
+        var kakudo = 0f;
 
         if (!relative)
         {
-            mmm = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.z, dirz2hero, lookspd);
+            kakudo = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.z, dirz2hero, lookspd);
         }
         if (relative)
         {
-            mmm = dirtodir_static(chr.pos_t[posnum].localRotation.eulerAngles.z, dirz2hero, lookspd);
+            kakudo = dirtodir_static(chr.pos_t[posnum].localRotation.eulerAngles.z, dirz2hero, lookspd);
         }
 
         if (!relative)
         {
-            chr.pos_t[posnum].rotation = Quaternion.Euler(0, 0, mmm);
+            chr.pos_t[posnum].rotation = Quaternion.Euler(0, 0, kakudo);
         }
         if (relative)
         {
-            chr.pos_t[posnum].localRotation = Quaternion.Euler(0, 0, mmm);
+            chr.pos_t[posnum].localRotation = Quaternion.Euler(0, 0, kakudo);
         }
-        if (Mathf.Abs(Mathf.DeltaAngle(dirz2hero, mmm)) < 1)//ここを　Hero　から　(pos2hero+spd)にして少し先を見るようにする
+        if (Mathf.Abs(Mathf.DeltaAngle(dirz2hero, kakudo)) < 1)//ここを　Hero　から　(pos2hero+spd)にして少し先を見るようにする
         {
             hantei = true;
         }
@@ -740,9 +740,9 @@ public class ud_basic : MonoBehaviour
 
         var hantei = false;
         var dirz2hero = getZdirhero_frompos(chr.pos_t[posnum].position).z;
-        var mmm = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.z, dirz2hero, lookspd);
-        chr.pos_t[posnum].rotation = Quaternion.Euler(0, 0, mmm);
-        if (Mathf.Abs(Mathf.DeltaAngle(dirz2hero, mmm)) < 1)
+        var kakudo = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.z, dirz2hero, lookspd);
+        chr.pos_t[posnum].rotation = Quaternion.Euler(0, 0, kakudo);
+        if (Mathf.Abs(Mathf.DeltaAngle(dirz2hero, kakudo)) < 1)
         {
             hantei = true;
         }
@@ -768,9 +768,9 @@ public class ud_basic : MonoBehaviour
             chrpos = postoZeroPlane(chr.pos_t[posnum].position);//この知識使う機会ない、インスタンスしてすぐ追いつくので。
         }
         var dirz2hero = getZdirhero_frompos(chrpos).z;
-        var mmm = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.z, dirz2hero, lookspd);
-        chr.pos_t[posnum].rotation = Quaternion.Euler(0, 0, mmm);//取って来た角度に直接セットする
-        if (Mathf.Abs(Mathf.DeltaAngle(dirz2hero, mmm)) < 1)
+        var kakudo = dirtodir_static(chr.pos_t[posnum].rotation.eulerAngles.z, dirz2hero, lookspd);
+        chr.pos_t[posnum].rotation = Quaternion.Euler(0, 0, kakudo);//取って来た角度に直接セットする
+        if (Mathf.Abs(Mathf.DeltaAngle(dirz2hero, kakudo)) < 1)
         {
             hantei = true;
         }
@@ -891,19 +891,19 @@ public class ud_basic : MonoBehaviour
             return;
         }
 
-        Vector3 zrot = chr.pos_t[posnum].position;
-        Vector3 trff = chr.pos_t[posnum].rotation.eulerAngles;
+        Vector3 pos = chr.pos_t[posnum].position;
+        Vector3 rol = chr.pos_t[posnum].rotation.eulerAngles;
         // settozero rebuilds the rotation as a pure Z angle from the muzzle's local +x direction,
         // then moves the spawn point onto z = 0.
         if (settozero == true)
         {
             //新しい仕様作った。coretest07 2025 02-13 カメラの向きちゃんとしたそう
-            Vector3 fff = chr.pos_t[posnum].TransformPoint(Vector3.right * 2);
-            Vector3 fpp = chr.pos_t[posnum].TransformPoint(Vector3.zero);
-            trff = new Vector3(0, 0, getZdir(fpp, fff));
-            zrot = postoZeroPlane(zrot);
+            Vector3 saki = chr.pos_t[posnum].TransformPoint(Vector3.right * 2);
+            Vector3 moto = chr.pos_t[posnum].TransformPoint(Vector3.zero);
+            rol = new Vector3(0, 0, getZdir(moto, saki));
+            pos = postoZeroPlane(pos);
         }
-        GameObject myobj = Instantiate(chr.pass_prefab[prefabnum], zrot, Quaternion.Euler(trff));//向きもｚ操作対応できてる
+        GameObject myobj = Instantiate(chr.pass_prefab[prefabnum], pos, Quaternion.Euler(rol));//向きもｚ操作対応できてる
 
 
         ud_basic bsb = myobj.GetComponent<ud_basic>();

@@ -205,9 +205,9 @@ public class ud_chara : MonoBehaviour {
         {
             sct = sect;
             grd = 0;
-            for (int hb = 0; hb < dand.Length; hb++)
+            for (int i = 0; i < dand.Length; i++)
             {
-                dand[hb] = false;
+                dand[i] = false;
             }
         }
     }
@@ -326,16 +326,16 @@ public class ud_chara : MonoBehaviour {
         {
             float lowestdist = 999999;
             hero_nownearest = 0;
-            for (int tlt = 0; tlt < heroes.Length; tlt++)
+            for (int i = 0; i < heroes.Length; i++)
             {
-                if (heroes[tlt] != null)
+                if (heroes[i] != null)
                 {
-                    Vector3 kore = heroes[tlt].transform.position - transform.position;
-                    float bbbb = kore.sqrMagnitude;
-                    if (lowestdist > bbbb)
+                    Vector3 kore = heroes[i].transform.position - transform.position;
+                    float kyoriwa = kore.sqrMagnitude;
+                    if (lowestdist > kyoriwa)
                     {
-                        lowestdist = bbbb;
-                        hero_nownearest = tlt;
+                        lowestdist = kyoriwa;
+                        hero_nownearest = i;
                     }
                 }
             }
@@ -511,8 +511,8 @@ public class ud_chara : MonoBehaviour {
 
     public void shoottama(GameObject obje, float zrot, Vector3 trf)
     {
-        Quaternion qqqq = Quaternion.Euler(0, 0, zrot); //このままだと上向き
-        Instantiate(obje, trf, qqqq);
+        Quaternion kaiten = Quaternion.Euler(0, 0, zrot); //このままだと上向き
+        Instantiate(obje, trf, kaiten);
     }
     public void shoottama_trans(GameObject obje, Transform trf, float deadbyou = -1)
     {

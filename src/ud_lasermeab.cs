@@ -19,9 +19,9 @@ public class ud_lasermeab : MonoBehaviour {
 		
 		// Tiling follows the x scale, so a longer laser repeats the texture instead of stretching
 		// it.
-		float xxx = transform.localScale.x * scl;
+		float scl_x = transform.localScale.x * scl;
 		
-		GetComponent<Renderer>().material.SetTextureScale("_MainTex", new UnityEngine.Vector2(xxx, 1));
+		GetComponent<Renderer>().material.SetTextureScale("_MainTex", new UnityEngine.Vector2(scl_x, 1));
 		GetComponent<Renderer>().material.SetTextureOffset("_MainTex", texoff);
 	}
 }
