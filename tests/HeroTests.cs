@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 13-21: the hero de_hero in "2_play", with the stage loaded on its first frame.</summary>
+/// <summary>The hero de_hero in "2_play", with the stage loaded on its first frame.</summary>
 public class HeroTests
 {
 	static GameObject enemybullet;
